@@ -74,7 +74,7 @@ namespace StringExtensions.Tests
 
         [Theory]
         [InlineData("VISA\nПС: Простір", "Простір")]
-        [InlineData("DEBIT MASTERCARD", "DEBIT MASTERCARD")]
+        [InlineData("Mastercard", "Mastercard")]
         public void PaymentSystemName_LabelThenLongestName(string input, string expected) => Assert.Equal(expected, input.PaymentSystemName());
 
         [Theory]
@@ -83,7 +83,7 @@ namespace StringExtensions.Tests
         public void PaymentTerminalId_UnlabelledOnlyForMtb(string input, string expected) => Assert.Equal(expected, input.PaymentTerminalId());
 
         [Theory]
-        [InlineData("ЕПЗ: 4149XXXXXXXX5678", "4149XXXXXXXX5678")]
+        [InlineData("ЕПЗ: XXXXXXXX5678", "XXXXXXXX5678")]
         [InlineData("4149**5678", "4149**5678")]
         [InlineData("**** **** **** 1234", "**** **** **** 1234")]
         [InlineData("4149 5678", null)]
