@@ -1,6 +1,7 @@
 namespace StringExtensions.PaymentTransaction
 {
     using System;
+    using System.Globalization;
     using System.Text.RegularExpressions;
 
     /// <summary>
@@ -11,7 +12,7 @@ namespace StringExtensions.PaymentTransaction
     public static class PaymentDataStringExtension
     {
         /// <summary>
-        /// The tag checks are case-sensitive ("RRN", "rrn", "Код транз"). Only when none of them is
+        /// The tag checks are case-sensitive ("RRN", "rrn", "Код транз", "КОД ТРАНЗ"). Only when none of them is
         /// present does the regex look for "R", an optional colon and twelve digits, e.g. "R:
         /// 123456789012".
         /// </summary>
@@ -27,7 +28,8 @@ namespace StringExtensions.PaymentTransaction
 
             if (!containRRNTag)
             {
-                containRRNTag = inputString.Contains("Код транз");
+                containRRNTag = inputString.Contains("Код транз")
+                    || inputString.Contains("КОД ТРАНЗ");
             }
             
             var rrnMatch = false;
@@ -238,7 +240,7 @@ namespace StringExtensions.PaymentTransaction
 
             var bankMatch = Regex.Match(
                 input: inputString,
-                pattern: @"(?:ЕКВАЙЕР|БАНК):?\s*(\w+)(?:\s|$)",
+                pattern: @"\b(?:ЕКВАЙЕР|БАНК):?\s*(\w+)(?:\s|$)",
                 options: RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 
             // The fallback patterns have no capture group. Groups.Count - 1 is then 0, so the bank
@@ -291,11 +293,12 @@ namespace StringExtensions.PaymentTransaction
                 return null;
             }
             
-            // Without a format provider, decimal.TryParse uses the current culture. Whether
-            // "12,50" or "12.50" passes therefore depends on that culture. The original matched
-            // text is returned, not the parsed number.
+            // A comma is read as the decimal point, so "12,50" and "12.50" pass in any culture.
+            // The original matched text is returned, not the parsed number.
             if (!decimal.TryParse(
-                s: commissionMatch.Groups[commissionMatch.Groups.Count - 1].Value,
+                s: commissionMatch.Groups[commissionMatch.Groups.Count - 1].Value.Replace(',', '.'),
+                style: NumberStyles.Number,
+                provider: CultureInfo.InvariantCulture,
                 result: out var _))
             {
                 return null;

@@ -56,6 +56,7 @@ namespace StringExtensions.Tests
         [Theory]
         [InlineData("rrn", true)]
         [InlineData("Код транз", true)]
+        [InlineData("КОД ТРАНЗ.АКЦІЇ: 123456789012", true)]
         [InlineData("r: 123456789012", true)]
         [InlineData("Rrn код транз", false)]
         [InlineData("R: 12345678901", false)]
@@ -91,16 +92,19 @@ namespace StringExtensions.Tests
 
         [Theory]
         [InlineData("АТ КБ ПРИВАТБАНК", "ПРИВАТБАНК")]
+        [InlineData("АТ КБ ПРИВАТБАНК\nКиїв", "ПРИВАТБАНК")]
         [InlineData("МТБ", "МТБ")]
         [InlineData("Universal Bank", "Universal Bank")]
         [InlineData("Ощадбанк", null)]
         public void BankId_Fallbacks(string input, string expected) => Assert.Equal(expected, input.BankId());
 
-        [Fact]
-        public void Commission_KeepsPrintedText()
+        [Theory]
+        [InlineData("", "12,50")]
+        [InlineData("uk-UA", "12.50")]
+        public void Commission_KeepsPrintedTextInAnyCulture(string culture, string amount)
         {
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            Assert.Equal("12,50", "КОМІСІЯ: 12,50 грн".Commission());
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+            Assert.Equal(amount, $"КОМІСІЯ: {amount} грн".Commission());
         }
     }
 }
