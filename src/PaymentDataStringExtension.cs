@@ -200,35 +200,35 @@ namespace StringExtensions.PaymentTransaction
             }
 
             // Returns the whole match (group 0), with its masking characters, e.g. "5168****1234".
-            var paymentSystemMatch = Regex.Match(
+            var cardNumberMatch = Regex.Match(
                 input: inputString,
                 pattern: @"(?=ЕПЗ)?(?=:)?(?=\s)?(\d*(?:Х|X|\*)+\d*){8,20}",
                 options: RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 
-            if (!paymentSystemMatch.Success)
+            if (!cardNumberMatch.Success)
             {
-                paymentSystemMatch = Regex.Match(
+                cardNumberMatch = Regex.Match(
                     input: inputString,
                     pattern: @"(?=ЕПЗ)?(?=:)?(?=\s)?(\d+(?:Х|X|\*)+\d+)",
                     options: RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
             }
 
-            if (!paymentSystemMatch.Success)
+            if (!cardNumberMatch.Success)
             {
                 // This pattern has no capture group, so only group 0 carries the value.
-                paymentSystemMatch = Regex.Match(
+                cardNumberMatch = Regex.Match(
                     input: inputString,
                     pattern: @"\*{4}\s?\*{4}\s?\*{4}\s?\d{4}");
             }
 
-            if (!paymentSystemMatch.Success)
+            if (!cardNumberMatch.Success)
             {
                 return null;
             }
 
-            var paymentSystemName = paymentSystemMatch.Groups[0].Value;
+            var cardNumber = cardNumberMatch.Groups[0].Value;
 
-            return paymentSystemName;
+            return cardNumber;
         }
 
         public static string BankId(this string inputString)
