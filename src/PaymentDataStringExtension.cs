@@ -167,29 +167,29 @@ namespace StringExtensions.PaymentTransaction
                 return null;
             }
 
-            var terminalId = Regex.Match(
+            var terminalIdMatch = Regex.Match(
                 input: inputString,
                 pattern: @"ТЕРМ(?:I|І)?(?:НАЛ)?:?\s?№?\#?\s*(\w+)\s*",
                 options: RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 
             // The unlabeled layout is only tried for МТБ receipts. It returns the eight digits
             // that precede a space and fifteen more digits.
-            if (!terminalId.Success && inputString.Contains("МТБ"))
+            if (!terminalIdMatch.Success && inputString.Contains("МТБ"))
             {
-                terminalId = Regex.Match(
+                terminalIdMatch = Regex.Match(
                 input: inputString,
                 pattern: @"(\d{8})\s\d{15}",
                 options: RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
             }
 
-            if (!terminalId.Success)
+            if (!terminalIdMatch.Success)
             {
                 return null;
             }
 
-            var value = terminalId.Groups[terminalId.Groups.Count - 1].Value;
+            var terminalId = terminalIdMatch.Groups[terminalIdMatch.Groups.Count - 1].Value;
 
-            return value;
+            return terminalId;
         }
 
         public static string CreditCardNUmber(this string inputString)
