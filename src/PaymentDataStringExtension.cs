@@ -147,7 +147,7 @@ namespace StringExtensions.PaymentTransaction
                 paymentSystemMatch = Regex.Match(
                     input: inputString,
                     pattern: @"(DEBIT\sMASTERCARD|MASTERCARD|Masterсard|MASTER\sCARD|MASTER|VISA\sCREDIT|Visa|VISA|American\sExpress|Diners\sClub\sInternational|UnionPay|JCB|Простір|SWIFT|LiqPay|LIQPAY|Liqpay|EasyPay|Portmone|4bill)",
-                    options: RegexOptions.IgnoreCase | RegexOptions.None);
+                    options: RegexOptions.IgnoreCase);
             }
 
             if (!paymentSystemMatch.Success)
